@@ -1,0 +1,18 @@
+using System;
+using System.Web;
+using System.Web.UI;
+
+namespace FT
+{
+    public class BasePage : Page
+    {
+        protected string IMAGESFolder = "~/Images/";
+
+        /* Shows the HTML list of messages in the page's divErrorMsg after the postback */
+        public void ShowCustomizedErrorMessage(string sMessage, Page page, Type type)
+        {
+            ScriptManager.RegisterStartupScript(page, type, "ErrorMsg",
+                "document.getElementById('divErrorMsg').innerHTML = \"<ul>" + HttpUtility.JavaScriptStringEncode(sMessage) + "</ul>\";", true);
+        }
+    }
+}

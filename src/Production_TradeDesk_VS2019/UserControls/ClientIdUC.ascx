@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="UserControls_ClientIdUC" %>
+Group <asp:DropDownList ID="ddlGroupId" runat="server" />
+Client Id <asp:TextBox ID="txtClientId" runat="server" />
