@@ -95,10 +95,43 @@ static class Tests
         Check(browser.Has(sToday + "txtFromDate", sToday + "txtToDate"), "today");
     }
 
+    static void SubmitPagesAndNarrows()
+    {
+        Browser browser = Submit("ADMIN");
+        Equal("A1001,A1002,A1003,A1004,A1005", browser.List(null));
+        Check(browser.Has(">Application No</th>", "<td>Y</td><td>50000</td>", ">50100001</td><td>25000</td>"), "headers, amounts");
+        browser.PostBack("grdAllocationBook", "__EVENTARGUMENT", "Page$2");
+        Equal("A1006,A1007", browser.List(null));
+        Equal("A1001,A1003,A1005,A1007", Submit("ADMIN", "ddlStatus", "A").List(null));
+        Equal("A1002,A1005,A1007", Submit("ADMIN", "ddlExch", "2").List(null));
+        Equal("A1004", Submit("ADMIN", "txtApplnNo", " A1004 ").List(null));
+        Equal("A1002,A1003,A1006,A1007", Submit("ADMIN", "chkManual", "on").List(null));
+    }
+
+    static void SubmitValidatesFilters()
+    {
+        Browser browser = Submit("ADMIN", "txtFromDate", "30/11/2026", "txtToDate", "01/11/2026");
+        Check(browser.Has("From date cannot be greater than To date") && browser.List(null) == "", "from after to");
+        browser.PostBack("rblClient_1", "rblClient", "1");
+        browser.PostBack("", range);
+        Check(browser.Has("Please enter ClientId", "Please correct the filters"), "no client id");
+        browser.PostBack("", "ClientIdSearchUC$txtClientId", "C003", "btnSubmit", "Submit");
+        Check(browser.Has("Client Id is invalid for the selected group") && browser.List(null) == "", "other group");
+        browser.PostBack("", "ClientIdSearchUC$txtClientId", "C001", "btnSubmit", "Submit");
+        Equal("A1001,A1004,A1007", browser.List(null));
+    }
+
+    static void ClientSeesOwnApplications()
+    {
+        Browser browser = Submit("C003");
+        Equal("A1003,A1006", browser.List(null));
+        Check(!browser.Has(">Group Id</th>"), "group id");
+    }
+
     static int Main(string[] args)
     {
         sBaseUrl = args[0];
-        Action[] tests = { AdminSeesFilterLists };
+        Action[] tests = { AdminSeesFilterLists, SubmitPagesAndNarrows, SubmitValidatesFilters, ClientSeesOwnApplications };
         int nFailed = 0;
         foreach (Action test in tests)
         {
