@@ -128,10 +128,42 @@ static class Tests
         Check(!browser.Has(">Group Id</th>"), "group id");
     }
 
+    static void OfferTypeListsItsCodes()
+    {
+        Browser browser = new Browser("ADMIN");
+        browser.PostBack("ddlOfferType", "ddlOfferType", "2");
+        Equal("All,DELTA,GAMMA True", browser.List("ddlIPOCode") + " " + browser.Disabled("chkManual"));
+        browser.PostBack("ddlOfferType", "ddlOfferType", "1");
+        Equal("All,ALPHA,BETA False", browser.List("ddlIPOCode") + " " + browser.Disabled("chkManual"));
+    }
+
+    static void ClientSelectionEnablesClientId()
+    {
+        Browser browser = new Browser("ADMIN");
+        foreach (string sValue in new[] { "1", "0" })
+        {
+            browser.PostBack("rblClient_" + sValue, "rblClient", sValue);
+            bool bDisabled = sValue == "0";
+            Check(browser.Disabled("ClientIdSearchUC_txtClientId") == bDisabled
+                && browser.Disabled("ClientIdSearchUC_ddlGroupId") == bDisabled, "client id for " + sValue);
+        }
+    }
+
+    static void ExcelExportHoldsEveryRow()
+    {
+        Browser browser = Submit("ADMIN");
+        browser.PostBack("", "imgExcel.x", "1", "imgExcel.y", "1");
+        Equal("attachment; filename=TransAllocationReport_" + DateTime.Now.ToString("ddMMMyyyy") + ".xls application/excel",
+            browser.Response.Content.Headers.ContentDisposition + " " + browser.Response.Content.Headers.ContentType);
+        Check(browser.Html.StartsWith("<style> .text { mso-number-format:\\@; } </style>"), "style");
+        Equal("A1001,A1002,A1003,A1004,A1005,A1006,A1007", browser.List(null));
+    }
+
     static int Main(string[] args)
     {
         sBaseUrl = args[0];
-        Action[] tests = { AdminSeesFilterLists, SubmitPagesAndNarrows, SubmitValidatesFilters, ClientSeesOwnApplications };
+        Action[] tests = { AdminSeesFilterLists, SubmitPagesAndNarrows, SubmitValidatesFilters, ClientSeesOwnApplications,
+            OfferTypeListsItsCodes, ClientSelectionEnablesClientId, ExcelExportHoldsEveryRow };
         int nFailed = 0;
         foreach (Action test in tests)
         {
