@@ -73,10 +73,10 @@ namespace FT.IPOBL
                     CASE WHEN sBankAccountNo IS NOT NULL THEN nBidQty * nBidPrice END AS nBlockedAmount
                 FROM IPOApplication JOIN IPOMaster USING (sIPOCode) JOIN Exchange USING (nExchangeID)
                     JOIN Users ON sUserId = sClientId
-                WHERE nOfferType = @type AND @ipo IN ('-1', sIPOCode) AND (@exch = '-1' OR nExchangeID = @exch)
+                WHERE nOfferType = @type AND (@ipo = '-1' OR sIPOCode = @ipo) AND (@exch = '-1' OR nExchangeID = @exch)
                     AND (@status = '-1' OR (@status = 'A') = (nAllottedQty > 0))
                     AND (@clientTag = 0 OR (sClientId = @client AND sGroupId = @group))
-                    AND (@manual = 0 OR sManual = 'Y') AND @applnNo IN ('', sApplicationNo)
+                    AND (@manual = 0 OR sManual = 'Y') AND (@applnNo = '' OR sApplicationNo = @applnNo)
                     AND dApplicationDate BETWEEN date(@from) AND date(@to)
                 ORDER BY dApplicationDate, sApplicationNo",
                 "@type", nOfferType, "@ipo", sIPOCode, "@exch", sExch, "@status", sStatus, "@clientTag", bClientTag,
