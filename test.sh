@@ -1,12 +1,12 @@
 #!/usr/bin/env bash
-# Runs tests/*.cs over HTTP against a fresh copy of the site and its database on its own ports.
+# Runs tests/*.cs over HTTP against a fresh copy of the site and its database on its own ports, in a "-" date-separator culture.
 set -e
 cd "$(dirname "$0")"
 WORK=$(mktemp -d)
 cp -r src/Production_TradeDesk_VS2019 "$WORK/site"
 rm -f "$WORK/site/App_Data/IPOWEB.db" "$WORK/site/App_Data/ErrorLog.txt"
 PORT=18080
-SITE="$WORK/site" PORT=$PORT ./run.sh > "$WORK/run.log" 2>&1 &
+SITE="$WORK/site" PORT=$PORT LANG=en_IN.UTF-8 ./run.sh > "$WORK/run.log" 2>&1 &
 SERVER=$!
 trap 'kill $SERVER; wait; rm -rf "$WORK"' EXIT
 mcs -out:"$WORK/tests.exe" -r:System.Net.Http tests/*.cs

@@ -24,7 +24,7 @@ namespace FTWebControl
             {
                 if (value == "Y" && Text == string.Empty)
                 {
-                    Text = DateTime.Now.ToString("dd/MM/yyyy");
+                    Text = DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }
