@@ -440,7 +440,7 @@ public partial class IPO_frmAllocationBook : FT.BasePage
     {
         try
         {
-            int offerType = Convert.ToInt32(ddlOfferType.SelectedValue.ToString());
+            int offerType = Convert.ToInt32(ddlOfferType.SelectedValue);
             BindIPOCodes();
             if (offerType == ((int)IPOOfferType.OFS))
                 chkManual.Enabled = false;
