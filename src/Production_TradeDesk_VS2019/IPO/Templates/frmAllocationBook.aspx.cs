@@ -157,10 +157,10 @@ public partial class IPO_frmAllocationBook : FT.BasePage
         {
             string errorString = string.Empty;
             string sFromDate = string.Empty, sToDate = string.Empty;
-            string sConvFromDate = string.Empty;
+            string sCurrentDate = string.Empty;
             sFromDate = IPOCommonMethods.ConvertToNormalDate(txtFromDate.Text);
             sToDate = IPOCommonMethods.ConvertToNormalDate(txtToDate.Text);
-            sConvFromDate = System.DateTime.Now.ToString("dd-MMM-yyyy");
+            sCurrentDate = System.DateTime.Now.ToString("dd-MMM-yyyy");
 
             if (GenericConfigManager.IsAdminUser && rblClient.SelectedValue == "1")
             {
@@ -178,11 +178,11 @@ public partial class IPO_frmAllocationBook : FT.BasePage
             {
                 errorString += "<br/><li>" + "From date cannot be greater than To date"+ "";
             }
-            else if (Convert.ToDateTime(sFromDate) > Convert.ToDateTime(sConvFromDate))
+            else if (Convert.ToDateTime(sFromDate) > Convert.ToDateTime(sCurrentDate))
             {
                 errorString += "<br/><li>" + "From date should be less than or equal to current date" + "";
             }
-            if (Convert.ToDateTime(sToDate) > Convert.ToDateTime(sConvFromDate))
+            if (Convert.ToDateTime(sToDate) > Convert.ToDateTime(sCurrentDate))
             {
                 errorString += "<br/><li>" + "To date should be less than or equal to current date" + "";
             }
